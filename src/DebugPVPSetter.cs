@@ -1,0 +1,172 @@
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+
+/// <summary>
+/// Inspector setup for a debug versus battle: 15 unit slots and 6 item slots per side.
+/// </summary>
+public class DebugPVPSetter : MonoBehaviour
+{
+	[Serializable]
+	public class DebugUnitInfos
+	{
+		public int unitId;
+
+		public int unitLv;
+
+		public int reinforce;
+	}
+
+	[Serializable]
+	public class DebugItemInfos
+	{
+		public int itemId;
+	}
+
+	public float startXPos;
+
+	public DebugUnitInfos[] playerUnitInfos = new DebugUnitInfos[15];
+
+	public DebugItemInfos[] playerItemInfos = new DebugItemInfos[6];
+
+	public DebugUnitInfos[] enemyUnitInfos = new DebugUnitInfos[15];
+
+	public DebugItemInfos[] enemyItemInfos = new DebugItemInfos[6];
+
+	public float endXPos = 30f;
+
+	public int commandCenterHP = 15000;
+
+	public int towerCount = 1;
+
+	/// <summary>
+	/// Builds 21 slots per side: units 0-4, items 0-2, units 5-9, items 3-5, then units 10-14. Unit
+	/// slots have slotType 0 and item slots 1.
+	/// </summary>
+	public PVPInfo GetPVPInfo()
+	{
+		List<PVPInfo.PVPSlotInfos> list = new List<PVPInfo.PVPSlotInfos>();
+		List<PVPInfo.PVPSlotInfos> list2 = new List<PVPInfo.PVPSlotInfos>();
+		for (int i = 0; i < 15; i++)
+		{
+			PVPInfo.PVPSlotInfos pVPSlotInfos;
+			PVPInfo.PVPSlotInfos pVPSlotInfos2;
+			if (i == 5)
+			{
+				for (int j = 0; j < 3; j++)
+				{
+					pVPSlotInfos = new PVPInfo.PVPSlotInfos();
+					pVPSlotInfos2 = new PVPInfo.PVPSlotInfos();
+					if (playerItemInfos[j].itemId > 0)
+					{
+						// Ids above 4000 are made as a Unit; others as an Item with id modulo
+						// 2000, so 2005 becomes item 5.
+						if (playerItemInfos[j].itemId > 4000)
+						{
+							pVPSlotInfos.equipEntity = new Unit(playerItemInfos[j].itemId);
+						}
+						else
+						{
+							pVPSlotInfos.equipEntity = new Item(-1, playerItemInfos[j].itemId % 2000, 1);
+						}
+					}
+					else
+					{
+						pVPSlotInfos.equipEntity = null;
+					}
+					if (enemyItemInfos[j].itemId > 0)
+					{
+						if (enemyItemInfos[j].itemId > 4000)
+						{
+							pVPSlotInfos2.equipEntity = new Unit(enemyItemInfos[j].itemId);
+						}
+						else
+						{
+							pVPSlotInfos2.equipEntity = new Item(-1, enemyItemInfos[j].itemId % 2000, 1);
+						}
+					}
+					else
+					{
+						pVPSlotInfos2.equipEntity = null;
+					}
+					pVPSlotInfos.slotType = 1;
+					pVPSlotInfos2.slotType = 1;
+					list.Add(pVPSlotInfos);
+					list2.Add(pVPSlotInfos2);
+				}
+			}
+			else if (i == 10)
+			{
+				// These item slots never set slotType, so it keeps its default value.
+				for (int k = 3; k < 6; k++)
+				{
+					pVPSlotInfos = new PVPInfo.PVPSlotInfos();
+					pVPSlotInfos2 = new PVPInfo.PVPSlotInfos();
+					if (playerItemInfos[k].itemId > 0)
+					{
+						if (playerItemInfos[k].itemId > 4000)
+						{
+							pVPSlotInfos.equipEntity = new Unit(playerItemInfos[k].itemId);
+						}
+						else
+						{
+							pVPSlotInfos.equipEntity = new Item(-1, playerItemInfos[k].itemId % 2000, 1);
+						}
+					}
+					else
+					{
+						pVPSlotInfos.equipEntity = null;
+					}
+					if (enemyItemInfos[k].itemId > 0)
+					{
+						if (enemyItemInfos[k].itemId > 4000)
+						{
+							pVPSlotInfos2.equipEntity = new Unit(enemyItemInfos[k].itemId);
+						}
+						else
+						{
+							pVPSlotInfos2.equipEntity = new Item(-1, enemyItemInfos[k].itemId % 2000, 1);
+						}
+					}
+					else
+					{
+						pVPSlotInfos2.equipEntity = null;
+					}
+					list.Add(pVPSlotInfos);
+					list2.Add(pVPSlotInfos2);
+				}
+			}
+			pVPSlotInfos = new PVPInfo.PVPSlotInfos();
+			pVPSlotInfos2 = new PVPInfo.PVPSlotInfos();
+			// Unit ids not in UnitTable leave an empty slot; level is at least 1.
+			if (UnitTable.GetUnitData(playerUnitInfos[i].unitId) != null)
+			{
+				pVPSlotInfos.equipEntity = new Unit(-1, playerUnitInfos[i].unitId, Mathf.Max(playerUnitInfos[i].unitLv, 1), playerUnitInfos[i].reinforce, 0);
+			}
+			else
+			{
+				pVPSlotInfos.equipEntity = null;
+			}
+			pVPSlotInfos.slotType = 0;
+			if (UnitTable.GetUnitData(enemyUnitInfos[i].unitId) != null)
+			{
+				pVPSlotInfos2.equipEntity = new Unit(-1, enemyUnitInfos[i].unitId, Mathf.Max(enemyUnitInfos[i].unitLv, 1), enemyUnitInfos[i].reinforce, 0);
+			}
+			else
+			{
+				pVPSlotInfos2.equipEntity = null;
+			}
+			pVPSlotInfos2.slotType = 0;
+			list.Add(pVPSlotInfos);
+			list2.Add(pVPSlotInfos2);
+		}
+		PVPInfo result = new PVPInfo(list.ToArray(), list2.ToArray(), startXPos, endXPos, towerCount, commandCenterHP);
+		return result;
+	}
+
+	public StageData GetStageData()
+	{
+		StageData result = new StageData(5000, Util.Util.Rand(0, 12), 0, 0, "PVP", "PVP", "PVP", "PVP", SoundManager.bgmSoundName.ingame_boss, StageData.VConditionType.Nomal, 0, startXPos, endXPos, towerCount, 2000, 20000, null, -1, 0, 1, 1, 0, commandCenterHP, null, null, null, null, null, null, null, null, null, null, null, null, null, 500);
+		return result;
+	}
+}
