@@ -166,7 +166,7 @@ public class DebugPVPSetter : MonoBehaviour
 
 	public StageData GetStageData()
 	{
-		StageData result = new StageData(5000, Util.Util.Rand(0, 12), 0, 0, "PVP", "PVP", "PVP", "PVP", SoundManager.bgmSoundName.ingame_boss, StageData.VConditionType.Nomal, 0, startXPos, endXPos, towerCount, 2000, 20000, null, -1, 0, 1, 1, 0, commandCenterHP, null, null, null, null, null, null, null, null, null, null, null, null, null, 500);
+		StageData result = new StageData(5000, Util.Rand(0, 12), 0, 0, "PVP", "PVP", "PVP", "PVP", SoundManager.bgmSoundName.ingame_boss, StageData.VConditionType.Nomal, 0, startXPos, endXPos, towerCount, 2000, 20000, null, -1, 0, 1, 1, 0, commandCenterHP, null, null, null, null, null, null, null, null, null, null, null, null, null, 500);
 		return result;
 	}
 }

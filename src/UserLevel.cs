@@ -1,5 +1,4 @@
 using UnityEngine;
-using Util;
 
 /// <summary>
 /// Entity that keeps no state of its own: both Init and Update ignore their data.

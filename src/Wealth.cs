@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using UnityEngine;
-using Util;
 
 /// <summary>
 /// Player currencies held in SGuard secure vars, plus the timed star refill state.
@@ -158,11 +157,11 @@ public class Wealth : Entity
 	public static void BuyProduct(int productId, JSON.CallbackJSON callBack)
 	{
 		List<Dictionary<string, object>> list = new List<Dictionary<string, object>>();
-		list.Add(Util.Util.CreateEntityReq("user", -1, new object[]
+		list.Add(Util.CreateEntityReq("user", -1, new object[]
 		{
 			"id",
 			"wealth",
-			Util.Util.CreateEntityReq("userRecord", -1, new object[]
+			Util.CreateEntityReq("userRecord", -1, new object[]
 			{
 				"obtainGold"
 			})
@@ -214,13 +213,13 @@ public class Wealth : Entity
 	public static void BuyProduct(int productId, Manager4Game.TransactionInfo transaction, bool fromCRM, JSON.CallbackJSON callBack)
 	{
 		List<Dictionary<string, object>> list = new List<Dictionary<string, object>>();
-		list.Add(Util.Util.CreateEntityReq("user", -1, new object[]
+		list.Add(Util.CreateEntityReq("user", -1, new object[]
 		{
 			"id",
 			"wealth",
             "hasMissions",
             "crm",
-			Util.Util.CreateEntityReq("userRecord", -1, new object[]
+			Util.CreateEntityReq("userRecord", -1, new object[]
 			{
 				"obtainGold"
 			})
@@ -293,7 +292,7 @@ public class Wealth : Entity
 	public static void InputCoupon(string couponId, JSON.CallbackJSON callBack)
 	{
 		List<Dictionary<string, object>> list = new List<Dictionary<string, object>>();
-		list.Add(Util.Util.CreateEntityReq("user", -1, new object[]
+		list.Add(Util.CreateEntityReq("user", -1, new object[]
 		{
 			"id",
 			"messages"

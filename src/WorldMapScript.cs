@@ -604,7 +604,10 @@ public class WorldMapScript : MonoBehaviour
 		if( m_isStart == false || SceneManager.isProcess )
 			return;
 		
-		_CheckMultiInput();
+		if( Application.isEditor )
+			_CheckInput_UnityEditor();
+		else
+			_CheckMultiInput();
 		_ComputeInput();
 
 	}
