@@ -7,27 +7,19 @@ using System.Net;
 using System.Net.Sockets;
 using UnityEngine;
 
-static class Program
+public static class Program
 {
 	static void Main()
 	{
-		TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
-		probe.Start();
-		string prefix = string.Format("http://127.0.0.1:{0}/", ((IPEndPoint)probe.LocalEndpoint).Port);
-		probe.Stop();
-		GameServer server = GameServer.Start(prefix, Path.Combine(AppContext.BaseDirectory, "server-data.json"));
-
+		GameServer server = StartServer(Path.Combine(AppContext.BaseDirectory, "server-data.json"));
 		PlayerPrefsManager.GetPlayerPrefsData();
 		Manager4Game manager = SA_Singleton<Manager4Game>.Instance;
-		manager.DebugLogin();
-		manager.SetServerURL(prefix);
 		UnitTable.LoadTable();
 		UnitGrowthTable.LoadTable();
 		StageTable.LoadTable();
 		ItemTable.LoadTable();
 		ProductTable.LoadTable();
 
-		new GameObject("SoundManager").AddComponent<SoundManager>();
 		BuildLobby();
 		manager.RefreshWealth(string.Empty);
 
@@ -40,6 +32,19 @@ static class Program
 		server.Stop();
 	}
 
+	// The stand-in on a free loopback port, with Manager4Game signed in and pointed at it.
+	public static GameServer StartServer(string dataFile)
+	{
+		TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
+		probe.Start();
+		string prefix = string.Format("http://127.0.0.1:{0}/", ((IPEndPoint)probe.LocalEndpoint).Port);
+		probe.Stop();
+		GameServer server = GameServer.Start(prefix, dataFile);
+		SA_Singleton<Manager4Game>.Instance.DebugLogin();
+		SA_Singleton<Manager4Game>.Instance.SetServerURL(prefix);
+		return server;
+	}
+
 	static void AddRows<T>(Component grid, int count) where T : ListObjectBase, new()
 	{
 		for (int i = 0; i < count; i++)
@@ -50,8 +55,9 @@ static class Program
 		}
 	}
 
-	static void BuildLobby()
+	public static LobbyUIManager BuildLobby()
 	{
+		new GameObject("SoundManager").AddComponent<SoundManager>();
 		GameObject lobby = new GameObject("Lobby");
 		lobby.SetActive(false);
 		LobbyUIManager ui = lobby.AddComponent<LobbyUIManager>();
@@ -60,9 +66,10 @@ static class Program
 		AddRows<RankingObject>(ui.rankingGrid, 3);
 		AddRows<MessageObject>(ui.messageGrid, 2);
 		lobby.SetActive(true);
+		return ui;
 	}
 
-	static WorldMapScript BuildWorldMap()
+	public static WorldMapScript BuildWorldMap()
 	{
 		GameObject root = new GameObject("WorldMap");
 		root.SetActive(false);
