@@ -1,6 +1,7 @@
 // Stand-in for the game's server: answers every POST with the user and other players from its
 // data file and keeps no game rules, but for one: a product purchase whose transactionId is empty
-// or null is refused as unpaid. Paths listed under "errors" answer that error.
+// or null is refused as unpaid. Paths listed under "errors" answer that error (a list of
+// messages answers a list).
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -61,9 +62,9 @@ public class GameServer
 		JsonObject errors = m_data["errors"] as JsonObject;
 		JsonObject request = body.Length > 0 ? JsonNode.Parse(body) as JsonObject : null;
 		if (errors != null && errors.ContainsKey(path))
-			reply = _Error(1, errors[path].ToString());
+			reply = _Error(1, errors[path]);
 		else if (path == "/product/buy" && request != null && request.ContainsKey("transactionId") && string.IsNullOrEmpty((string)request["transactionId"]))
-			reply = _Error(2, "unpaid");
+			reply = _Error(2, JsonValue.Create("unpaid"));
 		else
 		{
 			JsonObject user = m_data["user"].DeepClone().AsObject();
@@ -78,9 +79,17 @@ public class GameServer
 		context.Response.Close();
 	}
 
-	static JsonObject _Error(int status, string message)
+	// A list of messages in the data file answers a list of errors.
+	static JsonObject _Error(int status, JsonNode message)
 	{
-		return new JsonObject { ["success"] = false, ["status"] = status, ["error"] = new JsonObject { ["message"] = message } };
+		JsonNode error = new JsonObject { ["message"] = message.DeepClone() };
+		if (message is JsonArray)
+		{
+			error = new JsonArray();
+			foreach (JsonNode item in (JsonArray)message)
+				((JsonArray)error).Add(new JsonObject { ["message"] = item.DeepClone() });
+		}
+		return new JsonObject { ["success"] = false, ["status"] = status, ["error"] = error };
 	}
 
 	// GameServer <prefix> <data file>: serves until stopped.
