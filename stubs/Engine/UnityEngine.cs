@@ -47,17 +47,14 @@ namespace UnityEngine
 		{
 			if (!o)
 				return;
-			GameObject go = o as GameObject;
-			if (go == null && o is Component)
+			if (o is GameObject)
 			{
-				o.m_destroyed = true;
-				((Component)o).gameObject.m_components.Remove((Component)o);
+				((GameObject)o)._Destroy();
 				return;
 			}
-			if (go != null)
-				go._Destroy();
-			else
-				o.m_destroyed = true;
+			o.m_destroyed = true;
+			if (o is Component)
+				((Component)o).gameObject.m_components.Remove((Component)o);
 		}
 
 		public static void DestroyObject(Object o) { Destroy(o); }
