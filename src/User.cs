@@ -69,6 +69,7 @@ public class User : Entity
 	public override void Init(JSONObject data)
 	{
 		stage = new Stage();
+		stage.Init(data.GetJSONObject("stage") ?? new JSONObject("{}"));
 		wealth = new Wealth(data.GetJSONObject("wealth") ?? new JSONObject("{}"));
 		userRecord = new Record();
 		missions = new List<Mission>();
@@ -76,7 +77,6 @@ public class User : Entity
 		messages = new List<Message>();
 		friends = new Dictionary<int, FriendInfo>();
 		Update(data);
-		stage.prevClearStageId = stage.clearStageId;
 	}
 
 	public override void Update(JSONObject data)
