@@ -160,7 +160,7 @@ public class AutoRespawnControler : MonoBehaviour
 					}
 				else
 					{
-						appearUnitIndex++;
+						while (appearPoolInfos[appearUnitIndex].unitCount <= 0) appearUnitIndex++;
 						appearPattern.appearUnitInfos[i] = new AppearUnitInfo(-1, 0, 0.0f);
 						appearPattern.appearUnitInfos[i].unitId = appearPoolInfos[appearUnitIndex].unitId;
 						appearPattern.appearUnitInfos[i].unitLv = appearPoolInfos[appearUnitIndex].unitLv;

@@ -183,6 +183,7 @@ public class IngameScreenEffect : MonoBehaviour
 
 	public void PlayScreenEffect(ScreenEffectType type)
 	{
+		spine.gameObject.SetActive(false);
 		screen.spriteName = type.ToString();
 		screen.gameObject.SetActive(true);
 	}

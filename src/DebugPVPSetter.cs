@@ -97,7 +97,6 @@ public class DebugPVPSetter : MonoBehaviour
 			}
 			else if (i == 10)
 			{
-				// These item slots never set slotType, so it keeps its default value.
 				for (int k = 3; k < 6; k++)
 				{
 					pVPSlotInfos = new PVPInfo.PVPSlotInfos();
@@ -132,6 +131,8 @@ public class DebugPVPSetter : MonoBehaviour
 					{
 						pVPSlotInfos2.equipEntity = null;
 					}
+					pVPSlotInfos.slotType = 1;
+					pVPSlotInfos2.slotType = 1;
 					list.Add(pVPSlotInfos);
 					list2.Add(pVPSlotInfos2);
 				}

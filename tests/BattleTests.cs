@@ -53,6 +53,13 @@ public class BattleTests : TestHost
 		Assert.All(Units(), u => Assert.Equal(ObjectManager.Instance.enemyBaseCamp.transform.position, u.transform.position));
 		EngineLoop.Step(1190);
 		Assert.Equal(22, Units().Length);
+
+		// Two units at 5/3/3/2 make counts 1/0/0/1, so the empty entries are passed over.
+		EngineLoop.Clear();
+		StageTable.LoadTable(Resources.Load<TextAsset>("Table/StageTable").text.Replace("10/12W/8,20/20/30", "2,20"));
+		Battle(1);
+		EngineLoop.Step(1190);
+		Assert.Equal(new[] { 1057, 1060 }, Units().Select(u => u.unitData.unitID).OrderBy(id => id));
 	}
 
 	[Fact]
@@ -80,6 +87,7 @@ public class BattleTests : TestHost
 		EngineLoop.Step(1200);
 		Assert.True(Screen().screen.gameObject.activeSelf);
 		Assert.Equal("Snow", Screen().screen.spriteName);
+		Assert.False(Screen().spine.gameObject.activeSelf);
 	}
 
 	[Fact]
@@ -181,7 +189,8 @@ public class BattleTests : TestHost
 		PVPInfo info = setter.GetPVPInfo();
 		Assert.Equal(21, info.playerSlotInfos.Length);
 		Assert.Equal(21, info.enemySlotInfos.Length);
-		Assert.Equal("0 0 0 0 0 1 1 1 0 0 0 0 0 0 0 0 0 0 0 0 0", string.Join(" ", info.playerSlotInfos.Select(s => s.slotType)));
+		Assert.Equal("000001110000011100000", string.Concat(info.playerSlotInfos.Select(s => s.slotType)));
+		Assert.Equal("000001110000011100000", string.Concat(info.enemySlotInfos.Select(s => s.slotType)));
 		Assert.Equal(4001, ((Unit)info.playerSlotInfos[5].equipEntity).unitId);
 		Assert.Equal(5, ((Item)info.playerSlotInfos[6].equipEntity).itemId);
 		Assert.Null(info.playerSlotInfos[7].equipEntity);
