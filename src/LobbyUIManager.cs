@@ -42,6 +42,7 @@ public class LobbyUIManager : MonoBehaviour
 		stoneLabel.text = wealth.stone.ToString();
 		friendPointLabel.text = wealth.friendPoint.ToString();
 
+		User.myInfo.GetClearMissions();
 		missionGrid.UpdateList(User.myInfo.missions, -1, false);
 		productGrid.UpdateList(ProductTable.productDataList, -1, false);
 		List<User.FriendInfo> ranking = new List<User.FriendInfo>(User.myInfo.friends.Values);

@@ -222,13 +222,10 @@ public class PlayerPrefsManager
 			return PlayerPrefs.GetInt("IsFourGameLogin", 0) == 1;
 	}
 
-	/// <summary>
-	/// This writes only the AlreadyLogin key, not IsFaceBookLogin.
-	/// </summary>
 	public static void SetFaceBookLogin(bool isLogin)
 	{
-		PlayerPrefs.SetInt("AlreadyLogin", isLogin ? 1 : 0);
-		alreadyLogin = isLogin ? 1 : 0;
+		PlayerPrefs.SetInt("IsFaceBookLogin", isLogin ? 1 : 0);
+		isFaceBookLogin = isLogin ? 1 : 0;
 	}
 
 	public static void SetAlreadyLogin()

@@ -68,8 +68,9 @@ public class StageObject : StageObjectBase
 
 	public override void Refresh()
 	{
-		bool isLock = Stage.isLock(stageId);
-		bool isClear = stageId <= User.myInfo.stage.clearStageId;
+		// Stages past the last one the map has shown stay locked until MoveClearStage opens them.
+		bool isLock = stageId > User.myInfo.stage.prevClearStageId + 1;
+		bool isClear = !isLock && stageId <= User.myInfo.stage.clearStageId;
 		lockObj.SetActive(isLock);
 		openObj.SetActive(!isLock && !isClear);
 		clearObj.SetActive(isClear);
@@ -79,8 +80,8 @@ public class StageObject : StageObjectBase
 	{
 		if (Stage.isLock(stageId))
 			return;
-		selectObj.position = selectPosition;
 		User.myInfo.stage.currentStageId = stageId;
+		WorldMapScript.Instance.Refresh(stageId);
 	}
 }
 

@@ -47,8 +47,6 @@ public class LobbyTests : TestHost
 	public void MissionRowsShowProgressClaimAndComplete()
 	{
 		Open();
-		User.myInfo.GetClearMissions();
-		m_lobby.Refresh();
 		MissionObject[] rows = Rows<MissionObject>(m_lobby.missionGrid);
 		Assert.Equal("[03f302ff]3[-]/5", rows[0].progressText.text);
 		Assert.Equal(0.6f, rows[0].progress.value, 3);
@@ -65,7 +63,6 @@ public class LobbyTests : TestHost
 	{
 		string[] rewards = { "gold',100", "stone',7", "unit',2", "friendPoint',9", "item',5", "star',3" };
 		Open(string.Join(",", rewards.Select((r, i) => string.Format("{{'id':{0},'type':'playCount','term':0,'target':1,'takeType':'{1}}}", i + 1, r.Replace(",", ",'takeValue':")))));
-		User.myInfo.GetClearMissions();
 		List<string> shown = new List<string>();
 		for (int i = 0; i < 6; i++)
 		{
@@ -82,7 +79,6 @@ public class LobbyTests : TestHost
 	public void ClaimRedrawsTheLobbyWithTheAchievementPopup()
 	{
 		Open();
-		User.myInfo.GetClearMissions();
 		m_lobby.goldLabel.text = string.Empty;
 		Rows<MissionObject>(m_lobby.missionGrid)[1].OnClickAcceptButton();
 		Assert.Equal(new[] { "InfoPopup::You got KNIGHT.", "EffectPopup:achievement:Achievement cleared!" }, Popups());

@@ -26,6 +26,7 @@ public class PlatformTests : TestHost
 		PlayerPrefsManager.SetMusicOn(false);
 		PlayerPrefsManager.SetSFXOn(false);
 		PlayerPrefsManager.LoginSuccess(false);
+		PlayerPrefsManager.SetFaceBookLogin(true);
 		PlayerPrefsManager.SetCookieInfo("session=1");
 		PlayerPrefsManager.SetEquipItemId(2, 9);
 		PlayerPrefsManager.SetShowTimeForCRM(new DateTime(2026, 5, 1, 10, 0, 0));
@@ -40,12 +41,14 @@ public class PlatformTests : TestHost
 			Assert.False(PlayerPrefsManager.IsOnSFX());
 			Assert.True(PlayerPrefsManager.IsAlreadyLogin());
 			Assert.False(PlayerPrefsManager.IsHighbrowLogin());
-			Assert.False(PlayerPrefsManager.IsFaceBookLogin());
+			Assert.True(PlayerPrefsManager.IsFaceBookLogin());
 			Assert.Equal("session=1", PlayerPrefsManager.GetCookieInfo());
 			Assert.Equal(new[] { -1, 9 }, new[] { PlayerPrefsManager.GetEquipItemId(0), PlayerPrefsManager.GetEquipItemId(2) });
 			Assert.Equal(new DateTime(2026, 5, 1, 10, 0, 0), PlayerPrefsManager.GetShowTimeForCRM());
 			Assert.Equal(new DateTime(2026, 6, 1, 10, 0, 0), PlayerPrefsManager.GetShowTimeForAD());
 		}
+		PlayerPrefsManager.SetFaceBookLogin(false);
+		Assert.Equal(new[] { true, false }, new[] { PlayerPrefsManager.IsAlreadyLogin(), PlayerPrefsManager.IsFaceBookLogin() });
 
 		PlayerPrefsManager.RemovePlayerPrefs();
 		Assert.True(PlayerPrefsManager.IsOnMusic());

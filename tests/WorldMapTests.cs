@@ -110,6 +110,7 @@ public class WorldMapTests : TestHost
 		Mouse(false, stage1);
 		Assert.Equal(1, User.myInfo.stage.currentStageId);
 		Assert.Equal(Marker(1).transform.position, m_map.selectObj.position);
+		Assert.Equal(Marker(1).transform.position, m_map.mapIcon.transform.position);
 
 		Vector2 stage2 = ScreenOf(Marker(2).transform.position);
 		Mouse(true, stage2);
@@ -145,16 +146,16 @@ public class WorldMapTests : TestHost
 	[Fact]
 	public void NewlyClearedStagesOpenOneByOne()
 	{
-		Open("'clearStageId':4");
-		User.myInfo.stage.prevClearStageId = 2;
-		m_map.ShowUI();
+		Open();
+		User.myInfo.stage.Update(new JSONObject("{\"clearStageId\":4}"));
+		m_map.StartCoroutine(m_map.init());
 		Assert.Equal(new Vector3(12, 5, 0), m_map.selectObj.position);
-		Marker(4).Refresh();
+		Assert.Equal(new[] { true, true }, new[] { Marker(4).lockObj.activeSelf, Marker(5).lockObj.activeSelf });
 		m_map.CheckMoveClearStage();
 		Assert.Equal(4, User.myInfo.stage.prevClearStageId);
 		Assert.Equal(new[] { new Vector3(16, 2, 0), new Vector3(20, 5, 0) }, Find<SpineEffect>().Select(e => e.transform.position));
 		Assert.All(Find<SpineEffect>(), e => Assert.Equal("animation", e.skeletonAnimation.AnimationName));
-		Assert.True(Marker(5).openObj.activeSelf);
+		Assert.Equal(new[] { true, true }, new[] { Marker(4).clearObj.activeSelf, Marker(5).openObj.activeSelf });
 		Assert.Equal(new Vector3(20, 5, 0), m_map.selectObj.position);
 	}
 
