@@ -119,8 +119,7 @@ public class StageManager : MonoBehaviour
 	public enum StageState
 	{
 		Ready,
-		Play,
-		End
+		Play
 	}
 
 	public enum StageSubState
@@ -217,25 +216,19 @@ public class TimerUI : MonoBehaviour
 public class Item : Entity
 {
 	public int itemId { get; private set; }
-	public int count { get; private set; }
 
 	public Item(int id, int itemId, int count) : base(null)
 	{
 		this.id = id;
 		this.itemId = itemId;
-		this.count = count;
 	}
 
 	public override void Init(JSONObject data)
 	{
-		id = data.GetInt("id", -1);
-		Update(data);
 	}
 
 	public override void Update(JSONObject data)
 	{
-		itemId = data.GetInt("itemId", itemId);
-		count = data.GetInt("count", count);
 	}
 }
 
@@ -243,8 +236,6 @@ public class Unit : Entity
 {
 	public int unitId { get; private set; }
 	public int lv { get; private set; }
-	public int reinforce { get; private set; }
-	public int exp { get; private set; }
 
 	public Unit(int unitId) : this(-1, unitId, 1, 0, 0)
 	{
@@ -255,21 +246,13 @@ public class Unit : Entity
 		this.id = id;
 		this.unitId = unitId;
 		this.lv = lv;
-		this.reinforce = reinforce;
-		this.exp = exp;
 	}
 
 	public override void Init(JSONObject data)
 	{
-		id = data.GetInt("id", -1);
-		Update(data);
 	}
 
 	public override void Update(JSONObject data)
 	{
-		unitId = data.GetInt("unitId", unitId);
-		lv = data.GetInt("lv", lv);
-		reinforce = data.GetInt("reinforce", reinforce);
-		exp = data.GetInt("exp", exp);
 	}
 }

@@ -2,12 +2,10 @@ using System.Collections.Generic;
 
 public class ItemData
 {
-	public int itemId { get; private set; }
 	public string name { get; private set; }
 
-	public ItemData(int itemId, string name)
+	public ItemData(string name)
 	{
-		this.itemId = itemId;
 		this.name = name;
 	}
 }
@@ -32,7 +30,7 @@ public class ItemTable : CSVParser
 			return;
 		int id = int.Parse(inputData[0]);
 		if (!s_itemDataList.ContainsKey(id))
-			s_itemDataList.Add(id, new ItemData(id, inputData[1]));
+			s_itemDataList.Add(id, new ItemData(inputData[1]));
 	}
 
 	public override bool VarifyKey(string keyValue)

@@ -8,9 +8,7 @@ public class StageData
 {
 	public enum VConditionType
 	{
-		Nomal,
-		Time,
-		Tower
+		Nomal
 	}
 
 	public CSecureVar<int>[] se_appearUnit;

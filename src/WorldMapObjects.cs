@@ -188,14 +188,11 @@ public class WorldMapFriendsTable : AlignTools
 
 public class EffectObject : MonoBehaviour
 {
-	public EffectType effectType;
-
 	// The world map's bomb is a Spine effect.
 	public static EffectObject CreateEffectObject(EffectType effectType)
 	{
 		GameObject effect = new GameObject(effectType.ToString());
 		EffectObject effectObject = effectType == EffectType.WorldMapBombEffect ? effect.AddComponent<SpineEffect>() : effect.AddComponent<EffectObject>();
-		effectObject.effectType = effectType;
 		return effectObject;
 	}
 }

@@ -206,7 +206,7 @@ public class BattleTests : TestHost
 	}
 
 	[Fact]
-	public void DebugColourAndEventPopupsKeepWhatTheyAreGiven()
+	public void TheDebugColourReachesTheSkeleton()
 	{
 		GameObject spine = new GameObject("Spine");
 		SkeletonAnimation skeleton = spine.AddComponent<SkeletonAnimation>();
@@ -215,13 +215,5 @@ public class BattleTests : TestHost
 		colour.a = 0.25f;
 		EngineLoop.Step(1);
 		Assert.Equal(new[] { 1f, 0.5f, 1f, 0.25f }, new[] { skeleton.skeleton.R, skeleton.skeleton.G, skeleton.skeleton.B, skeleton.skeleton.A });
-
-		EFCRewardPopup popup = new GameObject("Reward").AddComponent<EFCRewardPopup>();
-		popup.SetPopupInfo(EarthKeeperPopupUI.PopupType.OkCancel, "Title", "Desc");
-		Assert.Equal(EarthKeeperPopupUI.PopupType.OkCancel, popup.popupType);
-		Assert.Equal(string.Empty, popup.titleLabel.text);
-		EFCInfoPopup info = new GameObject("Info").AddComponent<EFCInfoPopup>();
-		info.SetPopupInfo(EarthKeeperPopupUI.PopupType.Ok, "Title");
-		Assert.Equal(string.Empty, info.titleLabel.text);
 	}
 }

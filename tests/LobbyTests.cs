@@ -12,7 +12,7 @@ public class LobbyTests : TestHost
 		+ "'hasAchievements':[{'id':11,'type':'efcRoundClear','term':1,'target':5,'takeType':'star','takeValue':1}],"
 		+ "'messages':[{'id':21,'text':'Hi','takeType':'gold','remainTime':90000900},{'id':22,'text':'Yo','takeType':'item','remainTime':1000}],"
 		+ "'friends':[{'id':31,'fullname':'Ana','level':12,'localRanking':2,'maximumClearRound':6,'maximumClearTime':3723000,'picture':'p31'},"
-		+ "{'id':32,'fullname':'Bo','level':9,'localRanking':1,'maximumClearRound':8},{'id':33,'fullname':'Cy','level':3,'localRanking':4}]}}";
+		+ "{'id':32,'fullname':'Bo','level':9,'localRanking':1,'maximumClearRound':8},{'id':33,'fullname':'Cyrillianus','level':3,'localRanking':4}]}}";
 
 	const string ThreeMissions = "{'id':1,'type':'playCount','term':0,'target':5,'takeType':'gold','takeValue':100},"
 		+ "{'id':2,'type':'winCount','term':1,'target':30,'takeType':'unit','takeValue':2},"
@@ -63,27 +63,20 @@ public class LobbyTests : TestHost
 	{
 		string[] rewards = { "gold',100", "stone',7", "unit',2", "friendPoint',9", "item',5", "star',3" };
 		Open(string.Join(",", rewards.Select((r, i) => string.Format("{{'id':{0},'type':'playCount','term':0,'target':1,'takeType':'{1}}}", i + 1, r.Replace(",", ",'takeValue':")))));
+		m_lobby.goldLabel.text = string.Empty;
+		SoundManager.instance.effectSource.played.Clear();
 		List<string> shown = new List<string>();
 		for (int i = 0; i < 6; i++)
 		{
 			m_lobby.missionGrid.SetSelectedIndex(i);
 			Rows<MissionObject>(m_lobby.missionGrid)[0].OnClickAcceptButton();
-			shown.AddRange(Find<EarthKeeperPopupUI>().Select(p => p.descLabel.text));
+			shown.AddRange(Popups());
 			ClosePopups();
 		}
-		Assert.Equal(new[] { "You got 100 gold.", "Achievement cleared!", "You got 7 stones.", "You got KNIGHT.", "You got 9 friend points.", "You got Shield.", "You got 3 stars." }, shown);
-		Assert.Equal(6, server.requests.Count(r => r.StartsWith(Config.URL_MISSION_ACCEPT)));
-	}
-
-	[Fact]
-	public void ClaimRedrawsTheLobbyWithTheAchievementPopup()
-	{
-		Open();
-		m_lobby.goldLabel.text = string.Empty;
-		Rows<MissionObject>(m_lobby.missionGrid)[1].OnClickAcceptButton();
-		Assert.Equal(new[] { "InfoPopup::You got KNIGHT.", "EffectPopup:achievement:Achievement cleared!" }, Popups());
 		Assert.Equal("100", m_lobby.goldLabel.text);
-		Assert.Equal(new[] { "slotmachine_lever", "btn_main", "slotmachine_lever" }, SoundManager.instance.effectSource.played);
+		Assert.Equal(string.Join(" ", Enumerable.Repeat("btn_main slotmachine_lever", 6)), string.Join(" ", SoundManager.instance.effectSource.played));
+		Assert.Equal(new[] { "InfoPopup::You got 100 gold.", "EffectPopup:achievement:Achievement cleared!", "InfoPopup::You got 7 stones.", "InfoPopup::You got KNIGHT.", "InfoPopup::You got 9 friend points.", "InfoPopup::You got Shield.", "InfoPopup::You got 3 stars." }, shown);
+		Assert.Equal(6, server.requests.Count(r => r.StartsWith(Config.URL_MISSION_ACCEPT)));
 	}
 
 	[Fact]
@@ -105,7 +98,7 @@ public class LobbyTests : TestHost
 	{
 		Open();
 		RankingObject[] rows = Rows<RankingObject>(m_lobby.rankingGrid);
-		Assert.Equal(new[] { "Bo", "Ana", "Cy" }, rows.Select(r => r.name.text));
+		Assert.Equal(new[] { "Bo", "Ana", "Cyrilli..." }, rows.Select(r => r.name.text));
 		Assert.Equal(new[] { "1_gold", "2_silver" }, rows.Take(2).Select(r => r.medal.spriteName));
 		Assert.False(rows[2].medal.gameObject.activeSelf);
 		Assert.Equal("4", rows[2].rank.text);
@@ -119,17 +112,6 @@ public class LobbyTests : TestHost
 		rows[0].OnClickInfoBtn();
 		InfoPopup popup = Find<InfoPopup>().Single();
 		Assert.Equal(new[] { "Ana", "Level 12 - best round 6" }, new[] { popup.titleLabel.text, popup.descLabel.text });
-	}
-
-	[Fact]
-	public void LongNamesAreClampedToTheLabel()
-	{
-		UILabel label = new GameObject("name").AddComponent<UILabel>();
-		label.width = 70;
-		Util.ClampContentForNGUILabel(label, "Maximilian", "...");
-		Assert.Equal("Maxi...", label.text);
-		Util.ClampContentForNGUILabel(label, "Maximi", "...");
-		Assert.Equal("Maximi", label.text);
 	}
 
 	[Fact]
@@ -157,6 +139,7 @@ public class LobbyTests : TestHost
 		EarthKeeperPopupUI price = Find<EarthKeeperPopupUI>().Single();
 		Assert.Equal(new[] { "Buy 1000 gold?", "10" }, new[] { price.descLabel.text, price.iconLabel.text });
 		Assert.Equal(sent, server.requests.Count);
+		m_lobby.goldLabel.text = string.Empty;
 		price.OnClickOk();
 		Assert.StartsWith(Config.URL_PRODUCT_BUY + " {\"productId\":1,", server.requests.Last());
 		Assert.Equal("100", m_lobby.goldLabel.text);
@@ -177,16 +160,15 @@ public class LobbyTests : TestHost
 	public void GridsScrollHideSpareRowsAndReloadOnRefresh()
 	{
 		Open();
-		ListObjectBase[] rows = Rows<ListObjectBase>(m_lobby.messageGrid);
-		Assert.Equal(new[] { true, true }, rows.Select(r => r.gameObject.activeSelf));
-		m_lobby.messageGrid.SetSelectedIndex(1);
-		Assert.Equal(new[] { true, false }, rows.Select(r => r.gameObject.activeSelf));
-		Assert.Equal(22, ((Message)rows[0].data).id);
+		MissionObject[] rows = Rows<MissionObject>(m_lobby.missionGrid);
+		Assert.Equal(new[] { true, true, true }, rows.Select(r => r.gameObject.activeSelf));
+		m_lobby.missionGrid.Refresh(2);
+		Assert.Equal(new[] { true, false, false }, rows.Select(r => r.gameObject.activeSelf));
+		Assert.Equal(3, ((Mission)rows[0].data).id);
 
-		MissionObject row = Rows<MissionObject>(m_lobby.missionGrid)[0];
-		row.progressText.text = string.Empty;
+		rows[0].progressText.text = string.Empty;
 		m_lobby.missionGrid.UpdateList(null, 2, true);
-		Assert.Equal("[03f302ff]3[-]/5", row.progressText.text);
+		Assert.Equal("[03f302ff]3[-]/5", rows[0].progressText.text);
 
 		GameObject tactics = new GameObject("Tactics");
 		tactics.SetActive(false);

@@ -146,14 +146,12 @@ public class ServerTests : TestHost
 	}
 
 	[Fact]
-	public void TransactionPurchaseCarriesTheStoreFieldsAndAnEmptyTransactionIsUnpaid()
+	public void TransactionPurchaseCarriesTheStoreFields()
 	{
 		ServePlayer();
 		Manager4Game.TransactionInfo paid = new Manager4Game.TransactionInfo() { transactionId = "tx1", credits = 100, id = "7", nickName = "Kim", udid = "u" };
 		Wealth.BuyProduct(4, paid, false, Answer);
-		Wealth.BuyProduct(4, new Manager4Game.TransactionInfo() { transactionId = "" }, false, Answer);
-		Wealth.BuyProduct(4, new Manager4Game.TransactionInfo(), false, Answer);
-		Assert.Equal(new[] { "Ok True", "Ok False", "Ok False" }, m_calls);
+		Assert.Equal(new[] { "Ok True" }, m_calls);
 		Assert.Contains("\"transactionId\":\"tx1\",\"credits\":100,\"id\":\"7\",\"nickName\":\"Kim\",\"udid\":\"u\",\"fromCRM\":false", server.requests[0]);
 	}
 

@@ -80,7 +80,7 @@ namespace UnityEngine
 		internal bool _Under(Vector3 point)
 		{
 			Vector3 p = transform.position;
-			return enabled && gameObject.activeInHierarchy && Math.Abs(point.x - p.x) <= size.x / 2 && Math.Abs(point.y - p.y) <= size.y / 2;
+			return gameObject.activeInHierarchy && Math.Abs(point.x - p.x) <= size.x / 2 && Math.Abs(point.y - p.y) <= size.y / 2;
 		}
 	}
 
@@ -145,9 +145,9 @@ namespace UnityEngine
 		public static int NameToLayer(string layerName) { return Array.IndexOf(s_layers, layerName); }
 	}
 
-	public enum RuntimePlatform { WindowsEditor, OSXEditor, Android, IPhonePlayer, WP8Player }
+	public enum RuntimePlatform { WindowsEditor, Android, IPhonePlayer, WP8Player }
 
-	public enum SystemLanguage { English, Korean, Portuguese, Unknown }
+	public enum SystemLanguage { English, Portuguese }
 
 	public static class Application
 	{
@@ -157,7 +157,7 @@ namespace UnityEngine
 
 		public static bool isEditor
 		{
-			get { return platform == RuntimePlatform.WindowsEditor || platform == RuntimePlatform.OSXEditor; }
+			get { return platform == RuntimePlatform.WindowsEditor; }
 		}
 
 		public static void LoadLevel(string levelName) { loadedLevelName = levelName; }
@@ -223,12 +223,10 @@ namespace UnityEngine
 	{
 		public AudioClip clip;
 		public bool loop;
-		public bool isPlaying { get; private set; }
 		public List<string> played = new List<string>();
 
 		public void Play()
 		{
-			isPlaying = true;
 			played.Add(clip.name);
 		}
 	}
@@ -237,6 +235,5 @@ namespace UnityEngine
 	{
 		public static void Log(object message) { Console.WriteLine(message); }
 		public static void LogWarning(object message) { Console.WriteLine("Warning: " + message); }
-		public static void LogError(object message) { Console.WriteLine("Error: " + message); }
 	}
 }

@@ -96,12 +96,10 @@ namespace UnityEngine
 
 		public T GetComponent<T>() { return m_gameObject.GetComponent<T>(); }
 		public T[] GetComponentsInChildren<T>(bool includeInactive = false) { return m_gameObject.GetComponentsInChildren<T>(includeInactive); }
-		public void SendMessage(string methodName, SendMessageOptions options = SendMessageOptions.RequireReceiver) { m_gameObject.SendMessage(methodName, options); }
 	}
 
 	public class Behaviour : Component
 	{
-		public bool enabled = true;
 	}
 
 	public sealed class Coroutine { }
@@ -157,7 +155,6 @@ namespace UnityEngine
 		}
 
 		public Transform transform { get { return (Transform)m_components[0]; } }
-		public GameObject gameObject { get { return this; } }
 		public bool activeSelf { get { return m_activeSelf; } }
 		public bool activeInHierarchy
 		{
@@ -275,8 +272,6 @@ namespace UnityEngine
 	/// </summary>
 	public static class EngineLoop
 	{
-		public static int frameCount { get; private set; }
-
 		public static void Step(int frames = 1)
 		{
 			for (int f = 0; f < frames; f++)
@@ -300,7 +295,6 @@ namespace UnityEngine
 						Call(b, "LateUpdate");
 				}
 				Time.time += Time.deltaTime;
-				frameCount++;
 			}
 		}
 
@@ -314,7 +308,7 @@ namespace UnityEngine
 				foreach (Component c in go.m_components)
 				{
 					MonoBehaviour b = c as MonoBehaviour;
-					if (b != null && b.enabled && b.m_awoken)
+					if (b != null && b.m_awoken)
 						list.Add(b);
 				}
 			}
