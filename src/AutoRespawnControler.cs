@@ -381,7 +381,7 @@ public class AutoRespawnControler : MonoBehaviour
        // Bosses use total stage time, unlike waves, which use the per-pattern timer.
        m_patternTotalTimer += Time.deltaTime * m_fixedSpeed;
 
-      if(m_isShowSemiBoss != null)
+      if(m_isShowSemiBoss != null && m_isShowSemiBoss.Length > 0)
       {
     if (m_isShowSemiBoss[m_semiBossIndex] == false)
     {
@@ -420,7 +420,7 @@ public class AutoRespawnControler : MonoBehaviour
       }
 
 
-      if(m_isShowBoss != null)
+      if(m_isShowBoss != null && m_isShowBoss.Length > 0)
       {
     if (m_isShowBoss[m_bossIndex] == false)
     {

@@ -463,7 +463,7 @@ public class Manager4Game : SA_Singleton<Manager4Game> {
 
     /// <summary>
     /// Asks the server again for the user's wealth, missions and obtained gold; the lobby UI only
-    /// refreshes if it exists.
+    /// refreshes on success and only if it exists.
     /// </summary>
     public void RefreshWealth(string productId)
     {
@@ -480,7 +480,7 @@ public class Manager4Game : SA_Singleton<Manager4Game> {
 								bool success = data.GetBoolean("success");
 								int statusCode = data.GetInt("status");
 
-                                if (LobbyUIManager.Instance != null)
+                                if (success && LobbyUIManager.Instance != null)
                                 {
                                     SoundManager.instance.PlayUISound(SoundManager.SoundType.effect, SoundManager.effectSoundName.slotmachine_lever.ToString(), false);
     								LobbyUIManager.Instance.Refresh();

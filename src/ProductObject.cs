@@ -122,6 +122,7 @@ public class ProductObject : ListObjectBase {
 										message = errors[0].GetString("message");
 									}
 								}
+								InfoPopup.ShowWarningPopup(message, true);
 							}
 						}
 					});

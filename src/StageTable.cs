@@ -1,5 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
+using System.Globalization;
 
 /// <summary>
 /// Stage definitions loaded from a CSV table or from server JSON. Stage ids below 5000 go into a
@@ -91,6 +92,7 @@ public class StageTable : CSVParser {
 	/// </summary>
 	public static void InitTable(List<JSONObject> datas){
 		s_stageDataList.Clear ();
+		s_infinityStageDatas.Clear ();
 		
 		foreach(JSONObject data in datas){
 			// These defaults match the CSV path. An object with no "id" is stored under -1 in the
@@ -556,11 +558,10 @@ public class StageTable : CSVParser {
 						_towerCount = int.Parse (inputData [i]);
 						break;
 					case "StageStartPos":
-						// float.Parse uses the current culture's decimal separator.
-						_stageStartPos = float.Parse(inputData[i]);
+						_stageStartPos = float.Parse(inputData[i], CultureInfo.InvariantCulture);
 						break;
 					case "StageEndPos":
-						_stageEndPos = float.Parse (inputData [i]);
+						_stageEndPos = float.Parse (inputData [i], CultureInfo.InvariantCulture);
 						break;
 					case "RewardMoney":
 						_rewardMoney = int.Parse (inputData [i]);
@@ -761,10 +762,6 @@ public class StageTable : CSVParser {
 					}
 				}
 			}
-
-			_appearUnit = new int[]{1057, 1058, 1059, 1060};
-			_appearUnitLv = new int[]{2, 2, 2, 2};
-			_appearUnitRatio = new int[]{5, 3, 3, 2};
 
 			StageData _data = new StageData( 
 			                                _stageID,

@@ -1,5 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
+using System.Globalization;
 using SGuard;
 
 /// <summary>
@@ -155,17 +156,17 @@ public class UnitGrowthTable : CSVParser
                     type = Util.Parse<UnitData.GrowthType>(inputData[idxText]); ;
                     break;
                 case "HPRate":
-                    hpRate = float.Parse(inputData[idxText]);
+                    hpRate = float.Parse(inputData[idxText], CultureInfo.InvariantCulture);
                     break;
                 case "AttackRate":
-                    attackRate = float.Parse(inputData[idxText]);
+                    attackRate = float.Parse(inputData[idxText], CultureInfo.InvariantCulture);
                     break;
                 case "SpeedRate":
-                    speedRate = float.Parse(inputData[idxText]);
+                    speedRate = float.Parse(inputData[idxText], CultureInfo.InvariantCulture);
                     break;
                 // This CSV header must be spelled "EnegryRate", or the energy rate stays at 0.
                 case "EnegryRate":
-                    enegryRate = float.Parse(inputData[idxText]);
+                    enegryRate = float.Parse(inputData[idxText], CultureInfo.InvariantCulture);
                     break;
             }
         }

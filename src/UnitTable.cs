@@ -1,5 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
+using System.Globalization;
 
 /// <summary>
 /// Holds every unit record in three static dictionaries split by ID range, filled from either a
@@ -378,14 +379,13 @@ public class UnitTable : CSVParser
 	}
 
     /// <summary>
-    /// Parses CSV text that is passed in directly. Only the player and enemy dictionaries are
-    /// cleared here, so summon entries from an earlier load remain, and a summon ID already present
-    /// keeps its old record.
+    /// Parses CSV text that is passed in directly, in place of any earlier load.
     /// </summary>
     public static void LoadTable(string text)
     {
 		s_playerUnitDataList.Clear();
 		s_enemyUnitDataList.Clear();
+        s_summonUnitDataList.Clear();
 
         UnitTable unitTable = new UnitTable();
         unitTable.LoadText(text);
@@ -514,15 +514,15 @@ public class UnitTable : CSVParser
                     __attack = int.Parse(inputData[idxText]);
                     break;
                 case "AttackSpeed":
-                    __attackSpeed = float.Parse(inputData[idxText]);
+                    __attackSpeed = float.Parse(inputData[idxText], CultureInfo.InvariantCulture);
                     break;                
                 case "AttackRange":
                     // CSV ranges are also divided by ten, which keeps them consistent with the
                     // JSON path.
-                    __attackRange = float.Parse(inputData[idxText]) / 10.0f;
+                    __attackRange = float.Parse(inputData[idxText], CultureInfo.InvariantCulture) / 10.0f;
                     break;
                 case "AttackAreaRange":
-                    __attackAreaRange = float.Parse(inputData[idxText]) / 10.0f;
+                    __attackAreaRange = float.Parse(inputData[idxText], CultureInfo.InvariantCulture) / 10.0f;
                     break;	
                 case "SpeciaAttackType":
                     __specialAttackType = Util.Parse<UnitData.AttackType>(inputData[idxText]);
@@ -542,16 +542,16 @@ public class UnitTable : CSVParser
                     _specialAttack = int.Parse(inputData[idxText]);
                     break;
                 case "SpeciaAttackRange":
-                    _specialAttackRange = float.Parse(inputData[idxText]) / 10.0f;
+                    _specialAttackRange = float.Parse(inputData[idxText], CultureInfo.InvariantCulture) / 10.0f;
                     break;
                 case "SpeciaAttackAreaRange":
-                    _specialAttackAreaRange = float.Parse(inputData[idxText]) / 10.0f;
+                    _specialAttackAreaRange = float.Parse(inputData[idxText], CultureInfo.InvariantCulture) / 10.0f;
                     break;
                 case "MoveSpeed":
-					_moveSpeed = float.Parse(inputData[idxText]);
+					_moveSpeed = float.Parse(inputData[idxText], CultureInfo.InvariantCulture);
                     break;
                 case "DelayTime":
-					_delayTime = float.Parse(inputData[idxText]);
+					_delayTime = float.Parse(inputData[idxText], CultureInfo.InvariantCulture);
                     break;
                 case "SpendResource":
 					_spendResource = int.Parse(inputData[idxText]);
@@ -560,7 +560,7 @@ public class UnitTable : CSVParser
 					_depth = int.Parse(inputData[idxText]);
                     break;
                 case "Size":
-					_size = float.Parse(inputData[idxText]);
+					_size = float.Parse(inputData[idxText], CultureInfo.InvariantCulture);
                     break;
                 case "UnitType":
 	                _type = Util.Parse<UnitData.UnitType>(inputData[idxText]);

@@ -107,6 +107,14 @@ public class BattleTests : TestHost
 		Assert.Equal(3000, boss.unitObjData.currentHitPoint);
 		Assert.Equal(2, Units().Length);
 		Assert.Equal(new[] { "boss_1", "boss_1" }, SoundManager.instance.effectSource.played);
+
+		// Empty boss lists spawn nothing.
+		EngineLoop.Clear();
+		StageTable.stageDataList[9].se_semiBoss = new SGuard.CSecureVar<int>[0];
+		StageTable.stageDataList[9].se_boss = new SGuard.CSecureVar<int>[0];
+		Battle(9);
+		EngineLoop.Step(700);
+		Assert.Empty(Units());
 	}
 
 	[Fact]

@@ -153,7 +153,7 @@ public class LobbyTests : TestHost
 		Rows<ProductObject>(m_lobby.productGrid)[3].OnClickBuyBtn();
 		Assert.Contains("\"transactionId\":null", server.requests.Last());
 		Assert.Equal(string.Empty, m_lobby.stoneLabel.text);
-		Assert.Empty(Popups());
+		Assert.Equal(new[] { "InfoPopup::unpaid" }, Popups());
 	}
 
 	[Fact]

@@ -40,7 +40,7 @@ public class TablesTests : TestHost
 	}
 
 	[Fact]
-	public void StageTableSplitsStagesFromSortedRoundsAndOverridesAppearUnits()
+	public void StageTableSplitsStagesFromSortedRoundsAndReadsAppearUnits()
 	{
 		Assert.Equal(new[] { 1, 2, 3, 4, 5, 6 }, StageTable.stageDataList.Keys.OrderBy(k => k));
 		Assert.Equal(new[] { 5000, 5001 }, Rounds().Select(s => s.stageID));
@@ -48,6 +48,8 @@ public class TablesTests : TestHost
 		Assert.Equal(new[] { 1057, 1058, 1059, 1060 }, Enumerable.Range(0, 4).Select(stage.GetAppearUnit));
 		Assert.Equal(new[] { 5, 3, 3, 2 }, Enumerable.Range(0, 4).Select(stage.GetAppearUnitRatio));
 		Assert.Equal(5000, stage.commandCenter);
+		StageData canyon = StageTable.stageDataList[3];
+		Assert.Equal(new[] { 2, 2 }, new[] { canyon.se_appearUnit.Length, canyon.GetAppearUnitLv(1) });
 	}
 
 	[Fact]
@@ -59,8 +61,7 @@ public class TablesTests : TestHost
 		Assert.Equal(2f, UnitTable.GetUnitData(1000).attackRange);
 		Assert.Equal(new[] { 1001, 4000 }, UnitTable.enemyUnitDataList.Keys.OrderBy(k => k));
 		Assert.Null(UnitTable.GetUnitData(2000));
-		// Summons of the earlier load stay beside the new one.
-		Assert.Equal(new[] { 4001, 4002 }, UnitTable.summonUnitDataList.Keys.OrderBy(k => k));
+		Assert.Equal(new[] { 4002 }, UnitTable.summonUnitDataList.Keys);
 
 		StageTable.LoadTable("StageID,AppearUnitCount\n4999,1\n4999,2\n5002,3\n5000,4\n");
 		Assert.Equal(1, StageTable.stageDataList[4999].GetAppearUnitCount(0));
@@ -107,6 +108,6 @@ public class TablesTests : TestHost
 		Assert.Equal(new[] { 1059, 4, 800, 15 }, new[] { stage.GetSemiBoss(0), stage.GetSemiBossLv(0), stage.GetSemiBossHp(0), stage.GetSemiBossAppearTime(0) });
 		Assert.Equal(new[] { 1100, 8, 6000, 50 }, new[] { stage.GetBoss(1), stage.GetBossLv(1), stage.GetBossHp(1), stage.GetBossAppearTime(1) });
 		Assert.Equal(10000, stage.commandCenter);
-		Assert.Contains(Rounds(), s => s.stageID == 5007);
+		Assert.Equal(new[] { 5007 }, Rounds().Select(s => s.stageID));
 	}
 }
