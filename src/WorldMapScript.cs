@@ -12,7 +12,7 @@ public class WorldMapScript : MonoBehaviour
 	public Rect				backGroundArea = new Rect(0, 0, 34.08f, 19.2f);
 	
 	public float 			minZoom = 50f;
-	float					m_camaraSize;
+	float					m_cameraSize;
 
 	public float 			maxZoom = 120f;
 
@@ -33,7 +33,7 @@ public class WorldMapScript : MonoBehaviour
 
 	public ExtraArea[]		extraAreas;
 	public WorldMapMapIcon mapIcon;
-	private List<CloudObject> cloutObjects = new List<CloudObject>();
+	private List<CloudObject> cloudObjects = new List<CloudObject>();
 	
 	// (게임 내 카메라와 설정 된 속도에 따라 가변적으로 변화하는)
 	// 카메라가 이동해야 할 최종 위치
@@ -71,12 +71,12 @@ public class WorldMapScript : MonoBehaviour
 	{
 		get
 		{
-			return m_camaraSize;
+			return m_cameraSize;
 		}
 		set
 		{
 			// Larger values show more pixels per world unit, so minZoom is the widest view.
-			m_camaraSize = Mathf.Clamp( value, minZoom, maxZoom);
+			m_cameraSize = Mathf.Clamp( value, minZoom, maxZoom);
 		}
 	}
 
@@ -106,14 +106,14 @@ public class WorldMapScript : MonoBehaviour
 		float l_sw = 1f, l_sh = 1f;
 
 		//윈도우기반의 비율계산
-		if ((float)Screen.width/(float)Screen.height < ManualWidth/ManualHeight) //레터박스
+		if ((float)Screen.width/Screen.height < ManualWidth/ManualHeight) //레터박스
 		{
-			l_sh = Mathf.RoundToInt((float)Screen.width * (ManualHeight / ManualWidth) / Screen.height * 1000)/1000.0f;
+			l_sh = Mathf.RoundToInt(Screen.width * (ManualHeight / ManualWidth) / Screen.height * 1000)/1000.0f;
 			l_offsetY = (1 - l_sh) / 2.0f;
 		}
 		else //필러박스
 		{
-			l_sw = Mathf.RoundToInt((float)Screen.height * (ManualWidth / ManualHeight) / Screen.width * 1000)/1000.0f;
+			l_sw = Mathf.RoundToInt(Screen.height * (ManualWidth / ManualHeight) / Screen.width * 1000)/1000.0f;
 			l_offsetX = (1 - l_sw) / 2.0f;
 		}
 		ingameCamera.CameraSettings.rect = new Rect(l_offsetX, l_offsetY, l_sw, l_sh);
@@ -154,10 +154,10 @@ public class WorldMapScript : MonoBehaviour
 			}
 		}
 
-		cloutObjects.Clear();
+		cloudObjects.Clear();
 		foreach (var o in skyParent.GetComponentsInChildren<CloudObject>(true))
 		{
-			cloutObjects.Add(o);
+			cloudObjects.Add(o);
 			// The speed factor is Util.Rand(1, 6) / 10, so 3 gives 0.3.
 			o.StartMove(backGroundArea.width, Util.Rand(1, 6) / 10f);
 		}
@@ -353,7 +353,7 @@ public class WorldMapScript : MonoBehaviour
 					EffectObject effect = EffectObject.CreateEffectObject( EffectType.WorldMapBombEffect );
 					effect.transform.position = m_stageObjects[ User.myInfo.stage.prevClearStageId + 1 ].selectPosition;
 					// The marker refreshes 0.36 s later, while the effect plays.
-					StartCoroutine( WaiteStageObjectRefresh( m_stageObjects[ User.myInfo.stage.prevClearStageId + 1 ] ) );
+					StartCoroutine( WaitStageObjectRefresh( m_stageObjects[ User.myInfo.stage.prevClearStageId + 1 ] ) );
 					((SpineEffect)effect).ShowObject();
 				}
 			}
@@ -367,7 +367,7 @@ public class WorldMapScript : MonoBehaviour
 		System.GC.Collect ();
 	}
 
-	IEnumerator WaiteStageObjectRefresh( StageObjectBase stageObject )
+	IEnumerator WaitStageObjectRefresh( StageObjectBase stageObject )
 	{
 		yield return new WaitForSeconds (0.36f);
 		stageObject.Refresh ();
@@ -407,7 +407,7 @@ public class WorldMapScript : MonoBehaviour
 		}
 
 		// With no screen camera, report a miss with an empty hit.
-		hit = mEmpty;
+		hit = m_emptyHit;
 		return false;
 	}
 
@@ -422,11 +422,11 @@ public class WorldMapScript : MonoBehaviour
 		RaycastHit hit;
 		// Every layer except WorldMap counts. A hit within 1 unit of the UI camera means UI covers
 		// the point, so the touch is refused. Both 3D and 2D colliders count.
-		int halkForceLayerMask = ~( 1 << LayerMask.NameToLayer("WorldMap") );
-		if( Physics.Raycast( uiRay, out hit, 1f, halkForceLayerMask) )
+		int notWorldMapLayerMask = ~( 1 << LayerMask.NameToLayer("WorldMap") );
+		if( Physics.Raycast( uiRay, out hit, 1f, notWorldMapLayerMask) )
 			return false;
 
-		if( Physics2D.Raycast( uiRay.origin, uiRay.direction, 1, halkForceLayerMask ) )
+		if( Physics2D.Raycast( uiRay.origin, uiRay.direction, 1, notWorldMapLayerMask ) )
 			return false;
 			
 		return true;
@@ -504,7 +504,7 @@ public class WorldMapScript : MonoBehaviour
 			if( m_currentTouchInfos[i].phase == TouchPhase.Ended || m_currentTouchInfos[i].phase == TouchPhase.Canceled )
 			{
 				RaycastHit hit;
-				if( m_currentTouchInfos[i].pickObject != null && m_currentTouchInfos[i].pickObject != null && Raycast( m_currentTouchInfos[i].endPos, out hit ) )
+				if( m_currentTouchInfos[i].pickObject != null && Raycast( m_currentTouchInfos[i].endPos, out hit ) )
 				{
 					// TouchEnd fires only when the release point hits the same collider as at
 					// Began, so sliding off a marker cancels the tap.
@@ -631,7 +631,6 @@ public class WorldMapScript : MonoBehaviour
 	{
 		float width = 1136f / ingameCamera.CameraSettings.orthographicPixelsPerMeter;
 		float height = 640f / ingameCamera.CameraSettings.orthographicPixelsPerMeter;
-		Vector3 _position = m_cameraManPosition;
 		if (m_cameraManPosition.x > backGroundArea.xMax - (11.36f + ( width - 11.36f )/2)) 
 		{
 			m_cameraManPosition.x = backGroundArea.xMax - (11.36f + ( width - 11.36f )/2);
@@ -668,12 +667,12 @@ public class WorldMapScript : MonoBehaviour
 
 	public void MoveEventArea(EventData.EventType eventType, int eventValue)
 	{
-		foreach (var areas in extraAreas)
+		foreach (var area in extraAreas)
 		{
-			if (areas.eventType == eventType && areas.stageGroupId == eventValue)
+			if (area.eventType == eventType && area.stageGroupId == eventValue)
 			{
 				// Only the first matching area is used.
-				MovePosition(areas.transform.position);
+				MovePosition(area.transform.position);
 				break;
 			}
 		}
@@ -818,13 +817,13 @@ public class WorldMapScript : MonoBehaviour
 	}
 
 	float m_prevCameraSize;
-	public void ReleaseFollowTarget(Transform followTarget, bool restoreCamesize = false)
+	public void ReleaseFollowTarget(Transform followTarget, bool restoreCameraSize = false)
 	{
 		// Only the target currently followed can be released. Passing null while nothing is
 		// followed still freezes zoom and pan where they are.
 		if (m_followTarget == followTarget)
 		{
-			if (restoreCamesize && m_followTarget != null)
+			if (restoreCameraSize && m_followTarget != null)
 				cameraSize = m_prevCameraSize;
 			else
 				cameraSize = ingameCamera.CameraSettings.orthographicPixelsPerMeter;
@@ -839,7 +838,7 @@ public class WorldMapScript : MonoBehaviour
 		}
 	}
 
-	private UnityEngine.RaycastHit mEmpty = new UnityEngine.RaycastHit();
+	private UnityEngine.RaycastHit m_emptyHit = new UnityEngine.RaycastHit();
 	private bool	m_isStart = false;
 
 	private float dragMoveSpeed = 0.3f;
