@@ -62,7 +62,7 @@ public class UnitObject : baseObject
 	{
 		this.unitData = unitData;
 		UnitGrowthData growth;
-		if (!UnitGrowthTable.itemDataList.TryGetValue(unitData.growthType, out growth))
+		if (!UnitGrowthTable.growthDataList.TryGetValue(unitData.growthType, out growth))
 			growth = new UnitGrowthData((int)unitData.growthType, 0f, 0f, 0f, 0f);
 		unitObjData.lv = lv;
 		unitObjData.hitPoint = Mathf.RoundToInt(unitData.hitPoint * (1f + growth.hpRate * (lv - 1)));

@@ -67,33 +67,33 @@ public class UnitGrowthTable : CSVParser
 	/// <summary>
 	/// Keyed by growth type, with at most one entry per type.
 	/// </summary>
-	static Dictionary<UnitData.GrowthType, UnitGrowthData> s_itemDataList = new Dictionary<UnitData.GrowthType, UnitGrowthData>();
+	static Dictionary<UnitData.GrowthType, UnitGrowthData> s_growthDataList = new Dictionary<UnitData.GrowthType, UnitGrowthData>();
     /// <summary>
     /// These are the JSON field names that InitTable reads. "class" and "id" are listed here but
     /// have no case in the switch, so they are ignored.
     /// </summary>
     static string[] keyNames = new string[7] {"class", "id", "attackRate", "energyRate", "hpRate", "speedRate", "type"};
-	public static Dictionary<UnitData.GrowthType, UnitGrowthData> itemDataList{get{return s_itemDataList;}}
+	public static Dictionary<UnitData.GrowthType, UnitGrowthData> growthDataList{get{return s_growthDataList;}}
 	
 	public static void LoadTable()
 	{
-		s_itemDataList.Clear();
+		s_growthDataList.Clear();
 		UnitGrowthTable table = new UnitGrowthTable();
-		table.LoadFile(string.Format("Table/UnitGrowthTable"));
+		table.LoadFile("Table/UnitGrowthTable");
 	}
 
     public static void LoadTable(string text)
     {
 		// The dictionary is cleared before every load, so the last source loaded replaces all
 		// earlier data.
-		s_itemDataList.Clear();
+		s_growthDataList.Clear();
         UnitGrowthTable table = new UnitGrowthTable();
         table.LoadText(text);
     }
 
     public static void InitTable(List<JSONObject> datas)
     {
-        s_itemDataList.Clear();
+        s_growthDataList.Clear();
 
         foreach (JSONObject jsonObject in datas)
         {
@@ -132,9 +132,9 @@ public class UnitGrowthTable : CSVParser
 
             // If a growth type appears more than once, the first row is kept and later ones are
             // ignored.
-            if (!s_itemDataList.ContainsKey(type)) {
-                UnitGrowthData newGrowthTable = new UnitGrowthData((int)type, hpRate, attackRate, speedRate, enegryRate);
-                s_itemDataList.Add(type, newGrowthTable);        
+            if (!s_growthDataList.ContainsKey(type)) {
+                UnitGrowthData newGrowthData = new UnitGrowthData((int)type, hpRate, attackRate, speedRate, enegryRate);
+                s_growthDataList.Add(type, newGrowthData);        
             }
         }
     }
@@ -153,7 +153,7 @@ public class UnitGrowthTable : CSVParser
             switch (_Header[idxText])
             {
                 case "GrowthType":
-                    type = Util.Parse<UnitData.GrowthType>(inputData[idxText]); ;
+                    type = Util.Parse<UnitData.GrowthType>(inputData[idxText]);
                     break;
                 case "HPRate":
                     hpRate = float.Parse(inputData[idxText], CultureInfo.InvariantCulture);
@@ -172,10 +172,10 @@ public class UnitGrowthTable : CSVParser
         }
 		// When a row has no GrowthType column, it is stored as Defense, so only the first such row
 		// is kept.
-		if(!s_itemDataList.ContainsKey(type))
+		if(!s_growthDataList.ContainsKey(type))
         {
-			UnitGrowthData newGrowthTable = new UnitGrowthData((int)type, hpRate, attackRate, speedRate, enegryRate);
-            s_itemDataList.Add(type, newGrowthTable);        		
+			UnitGrowthData newGrowthData = new UnitGrowthData((int)type, hpRate, attackRate, speedRate, enegryRate);
+            s_growthDataList.Add(type, newGrowthData);        		
 		}
     }
 

@@ -375,7 +375,7 @@ public class UnitTable : CSVParser
         s_summonUnitDataList.Clear();
 
 		UnitTable unitTable = new UnitTable();
-        unitTable.LoadFile(string.Format("Table/UnitTable"));
+        unitTable.LoadFile("Table/UnitTable");
 	}
 
     /// <summary>

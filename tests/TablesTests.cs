@@ -34,8 +34,8 @@ public class TablesTests : TestHost
 	[Fact]
 	public void GrowthTableLoadsEveryTypeWithItsRates()
 	{
-		Assert.Equal(7, UnitGrowthTable.itemDataList.Count);
-		UnitGrowthData speed = UnitGrowthTable.itemDataList[UnitData.GrowthType.Speed_S];
+		Assert.Equal(7, UnitGrowthTable.growthDataList.Count);
+		UnitGrowthData speed = UnitGrowthTable.growthDataList[UnitData.GrowthType.Speed_S];
 		Assert.Equal(new[] { 0.05f, 0.06f, 0.05f, 0.03f }, new[] { speed.hpRate, speed.attackRate, speed.speedRate, speed.enegryRate });
 	}
 
@@ -89,8 +89,8 @@ public class TablesTests : TestHost
 		Assert.Null(UnitTable.GetUnitData(14));
 
 		UnitGrowthTable.InitTable(Rows("{'type':'Attack_S','energyRate':0.5}", "{'type':'Attack_S','hpRate':9}"));
-		Assert.Equal(0.5f, UnitGrowthTable.itemDataList[UnitData.GrowthType.Attack_S].enegryRate);
-		Assert.Equal(0f, UnitGrowthTable.itemDataList[UnitData.GrowthType.Attack_S].hpRate);
+		Assert.Equal(0.5f, UnitGrowthTable.growthDataList[UnitData.GrowthType.Attack_S].enegryRate);
+		Assert.Equal(0f, UnitGrowthTable.growthDataList[UnitData.GrowthType.Attack_S].hpRate);
 	}
 
 	[Fact]
