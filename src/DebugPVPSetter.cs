@@ -45,129 +45,127 @@ public class DebugPVPSetter : MonoBehaviour
 	/// </summary>
 	public PVPInfo GetPVPInfo()
 	{
-		List<PVPInfo.PVPSlotInfos> list = new List<PVPInfo.PVPSlotInfos>();
-		List<PVPInfo.PVPSlotInfos> list2 = new List<PVPInfo.PVPSlotInfos>();
+		List<PVPInfo.PVPSlotInfos> playerSlots = new List<PVPInfo.PVPSlotInfos>();
+		List<PVPInfo.PVPSlotInfos> enemySlots = new List<PVPInfo.PVPSlotInfos>();
 		for (int i = 0; i < 15; i++)
 		{
-			PVPInfo.PVPSlotInfos pVPSlotInfos;
-			PVPInfo.PVPSlotInfos pVPSlotInfos2;
+			PVPInfo.PVPSlotInfos playerSlot;
+			PVPInfo.PVPSlotInfos enemySlot;
 			if (i == 5)
 			{
 				for (int j = 0; j < 3; j++)
 				{
-					pVPSlotInfos = new PVPInfo.PVPSlotInfos();
-					pVPSlotInfos2 = new PVPInfo.PVPSlotInfos();
+					playerSlot = new PVPInfo.PVPSlotInfos();
+					enemySlot = new PVPInfo.PVPSlotInfos();
 					if (playerItemInfos[j].itemId > 0)
 					{
 						// Ids above 4000 are made as a Unit; others as an Item with id modulo
 						// 2000, so 2005 becomes item 5.
 						if (playerItemInfos[j].itemId > 4000)
 						{
-							pVPSlotInfos.equipEntity = new Unit(playerItemInfos[j].itemId);
+							playerSlot.equipEntity = new Unit(playerItemInfos[j].itemId);
 						}
 						else
 						{
-							pVPSlotInfos.equipEntity = new Item(-1, playerItemInfos[j].itemId % 2000, 1);
+							playerSlot.equipEntity = new Item(-1, playerItemInfos[j].itemId % 2000, 1);
 						}
 					}
 					else
 					{
-						pVPSlotInfos.equipEntity = null;
+						playerSlot.equipEntity = null;
 					}
 					if (enemyItemInfos[j].itemId > 0)
 					{
 						if (enemyItemInfos[j].itemId > 4000)
 						{
-							pVPSlotInfos2.equipEntity = new Unit(enemyItemInfos[j].itemId);
+							enemySlot.equipEntity = new Unit(enemyItemInfos[j].itemId);
 						}
 						else
 						{
-							pVPSlotInfos2.equipEntity = new Item(-1, enemyItemInfos[j].itemId % 2000, 1);
+							enemySlot.equipEntity = new Item(-1, enemyItemInfos[j].itemId % 2000, 1);
 						}
 					}
 					else
 					{
-						pVPSlotInfos2.equipEntity = null;
+						enemySlot.equipEntity = null;
 					}
-					pVPSlotInfos.slotType = 1;
-					pVPSlotInfos2.slotType = 1;
-					list.Add(pVPSlotInfos);
-					list2.Add(pVPSlotInfos2);
+					playerSlot.slotType = 1;
+					enemySlot.slotType = 1;
+					playerSlots.Add(playerSlot);
+					enemySlots.Add(enemySlot);
 				}
 			}
 			else if (i == 10)
 			{
 				for (int k = 3; k < 6; k++)
 				{
-					pVPSlotInfos = new PVPInfo.PVPSlotInfos();
-					pVPSlotInfos2 = new PVPInfo.PVPSlotInfos();
+					playerSlot = new PVPInfo.PVPSlotInfos();
+					enemySlot = new PVPInfo.PVPSlotInfos();
 					if (playerItemInfos[k].itemId > 0)
 					{
 						if (playerItemInfos[k].itemId > 4000)
 						{
-							pVPSlotInfos.equipEntity = new Unit(playerItemInfos[k].itemId);
+							playerSlot.equipEntity = new Unit(playerItemInfos[k].itemId);
 						}
 						else
 						{
-							pVPSlotInfos.equipEntity = new Item(-1, playerItemInfos[k].itemId % 2000, 1);
+							playerSlot.equipEntity = new Item(-1, playerItemInfos[k].itemId % 2000, 1);
 						}
 					}
 					else
 					{
-						pVPSlotInfos.equipEntity = null;
+						playerSlot.equipEntity = null;
 					}
 					if (enemyItemInfos[k].itemId > 0)
 					{
 						if (enemyItemInfos[k].itemId > 4000)
 						{
-							pVPSlotInfos2.equipEntity = new Unit(enemyItemInfos[k].itemId);
+							enemySlot.equipEntity = new Unit(enemyItemInfos[k].itemId);
 						}
 						else
 						{
-							pVPSlotInfos2.equipEntity = new Item(-1, enemyItemInfos[k].itemId % 2000, 1);
+							enemySlot.equipEntity = new Item(-1, enemyItemInfos[k].itemId % 2000, 1);
 						}
 					}
 					else
 					{
-						pVPSlotInfos2.equipEntity = null;
+						enemySlot.equipEntity = null;
 					}
-					pVPSlotInfos.slotType = 1;
-					pVPSlotInfos2.slotType = 1;
-					list.Add(pVPSlotInfos);
-					list2.Add(pVPSlotInfos2);
+					playerSlot.slotType = 1;
+					enemySlot.slotType = 1;
+					playerSlots.Add(playerSlot);
+					enemySlots.Add(enemySlot);
 				}
 			}
-			pVPSlotInfos = new PVPInfo.PVPSlotInfos();
-			pVPSlotInfos2 = new PVPInfo.PVPSlotInfos();
+			playerSlot = new PVPInfo.PVPSlotInfos();
+			enemySlot = new PVPInfo.PVPSlotInfos();
 			// Unit ids not in UnitTable leave an empty slot; level is at least 1.
 			if (UnitTable.GetUnitData(playerUnitInfos[i].unitId) != null)
 			{
-				pVPSlotInfos.equipEntity = new Unit(-1, playerUnitInfos[i].unitId, Mathf.Max(playerUnitInfos[i].unitLv, 1), playerUnitInfos[i].reinforce, 0);
+				playerSlot.equipEntity = new Unit(-1, playerUnitInfos[i].unitId, Mathf.Max(playerUnitInfos[i].unitLv, 1), playerUnitInfos[i].reinforce, 0);
 			}
 			else
 			{
-				pVPSlotInfos.equipEntity = null;
+				playerSlot.equipEntity = null;
 			}
-			pVPSlotInfos.slotType = 0;
+			playerSlot.slotType = 0;
 			if (UnitTable.GetUnitData(enemyUnitInfos[i].unitId) != null)
 			{
-				pVPSlotInfos2.equipEntity = new Unit(-1, enemyUnitInfos[i].unitId, Mathf.Max(enemyUnitInfos[i].unitLv, 1), enemyUnitInfos[i].reinforce, 0);
+				enemySlot.equipEntity = new Unit(-1, enemyUnitInfos[i].unitId, Mathf.Max(enemyUnitInfos[i].unitLv, 1), enemyUnitInfos[i].reinforce, 0);
 			}
 			else
 			{
-				pVPSlotInfos2.equipEntity = null;
+				enemySlot.equipEntity = null;
 			}
-			pVPSlotInfos2.slotType = 0;
-			list.Add(pVPSlotInfos);
-			list2.Add(pVPSlotInfos2);
+			enemySlot.slotType = 0;
+			playerSlots.Add(playerSlot);
+			enemySlots.Add(enemySlot);
 		}
-		PVPInfo result = new PVPInfo(list.ToArray(), list2.ToArray(), startXPos, endXPos, towerCount, commandCenterHP);
-		return result;
+		return new PVPInfo(playerSlots.ToArray(), enemySlots.ToArray(), startXPos, endXPos, towerCount, commandCenterHP);
 	}
 
 	public StageData GetStageData()
 	{
-		StageData result = new StageData(5000, Util.Rand(0, 12), 0, 0, "PVP", "PVP", "PVP", "PVP", SoundManager.bgmSoundName.ingame_boss, StageData.VConditionType.Nomal, 0, startXPos, endXPos, towerCount, 2000, 20000, null, -1, 0, 1, 1, 0, commandCenterHP, null, null, null, null, null, null, null, null, null, null, null, null, null, 500);
-		return result;
+		return new StageData(5000, Util.Rand(0, 12), 0, 0, "PVP", "PVP", "PVP", "PVP", SoundManager.bgmSoundName.ingame_boss, StageData.VConditionType.Nomal, 0, startXPos, endXPos, towerCount, 2000, 20000, null, -1, 0, 1, 1, 0, commandCenterHP, null, null, null, null, null, null, null, null, null, null, null, null, null, 500);
 	}
 }

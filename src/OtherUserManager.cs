@@ -25,21 +25,21 @@ public class OtherUserManager
 			return null;
 		}
 
-		int index = data.GetInt("id");
+		int id = data.GetInt("id");
 
-		if (_otherUserDatas.ContainsKey(index))
+		if (_otherUserDatas.ContainsKey(id))
 		{
-			_otherUserDatas[index].userData.Update(data);
+			_otherUserDatas[id].userData.Update(data);
 		}
 		else
 		{
 			OtherUserData newData = new OtherUserData();
 			newData.refCount = 0;
 			newData.userData = new User.FriendInfo(data);
-			_otherUserDatas.Add(index, newData);
+			_otherUserDatas.Add(id, newData);
 		}
 
-		return _otherUserDatas[index].userData;
+		return _otherUserDatas[id].userData;
 	}
 
 	/// <summary>
@@ -98,10 +98,10 @@ public class OtherUserManager
 		{
 			if (data.Get("id") == null) { continue; }
 
-			int index = data.GetInt("id");
+			int id = data.GetInt("id");
 			// Removing the id before the update keeps users still sent by the server off the drop
 			// list.
-			removeKeys.Remove(index);
+			removeKeys.Remove(id);
 
 			if (data != null)
 			{
@@ -141,8 +141,8 @@ public class OtherUserManager
 		{
 			if (data.Get("id") == null) { continue; }
 
-			int index = data.GetInt("id");
-			removeKeys.Remove(index);
+			int id = data.GetInt("id");
+			removeKeys.Remove(id);
 
 			if (data != null)
 			{
@@ -181,8 +181,8 @@ public class OtherUserManager
 		{
 			if (data.Get("id") == null) { continue; }
 
-			int index = data.GetInt("id");
-			removeKeys.Remove(index);
+			int id = data.GetInt("id");
+			removeKeys.Remove(id);
 
 			if (data != null)
 			{

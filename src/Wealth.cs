@@ -35,7 +35,7 @@ public class Wealth : Entity
 			// getter again.
 			if (se_star.Get() < 5 && RemainTime() <= 0L)
 			{
-				nextChargeTime = nextChargeTime.AddMinutes((double)chargeTime);
+				nextChargeTime = nextChargeTime.AddMinutes(chargeTime);
 				se_star.Set(se_star.Get() + 1);
 			}
 			return se_star.Get();
@@ -97,7 +97,7 @@ public class Wealth : Entity
 		chargeTime = data.GetInt("chargeTime", 15);
 		// remainTimeStar is in milliseconds; times 10000 gives ticks. The default 900000 ms is 15
 		// minutes, matching the default chargeTime.
-		nextChargeTime = Timef.time.AddTicks((long)data.GetInt("remainTimeStar", 900000) * 10000L);
+		nextChargeTime = Timef.time.AddTicks(data.GetInt("remainTimeStar", 900000) * 10000L);
 		// lastUpdated must be "yyyyMMddHHmmss" or ParseExact throws; when absent, the current time
 		// is used.
 		lastUpdated = DateTime.ParseExact(data.GetString("lastUpdated", Timef.time.ToString("yyyyMMddHHmmss")), "yyyyMMddHHmmss", System.Globalization.CultureInfo.InvariantCulture);
@@ -131,7 +131,7 @@ public class Wealth : Entity
 		}
 		if (data.Get("remainTimeStar") != null)
 		{
-			nextChargeTime = Timef.time.AddTicks((long)data.GetInt("remainTimeStar") * 10000L);
+			nextChargeTime = Timef.time.AddTicks(data.GetInt("remainTimeStar") * 10000L);
 		}
 		lastUpdated = DateTime.ParseExact(data.GetString("lastUpdated", Timef.time.ToString("yyyyMMddHHmmss")), "yyyyMMddHHmmss", System.Globalization.CultureInfo.InvariantCulture);
 	}
@@ -156,8 +156,8 @@ public class Wealth : Entity
 	/// </summary>
 	public static void BuyProduct(int productId, JSON.CallbackJSON callBack)
 	{
-		List<Dictionary<string, object>> list = new List<Dictionary<string, object>>();
-		list.Add(Util.CreateEntityReq("user", -1, new object[]
+		List<Dictionary<string, object>> reqEntities = new List<Dictionary<string, object>>();
+		reqEntities.Add(Util.CreateEntityReq("user", -1, new object[]
 		{
 			"id",
 			"wealth",
@@ -175,14 +175,12 @@ public class Wealth : Entity
 			},
 			{
 				"entities",
-				list
+				reqEntities
 			}
 		}, delegate(HttpManager.HttpStatus httpStatus, JSONObject data)
 		{
 			if (httpStatus == HttpManager.HttpStatus.Ok)
 			{
-				bool boolean = data.GetBoolean("success");
-				int @int = data.GetInt("status");
 				ProductData productData = ProductTable.GetProductData(productId);
 				SendLog.Send(SendLog.LogType.track_game_shop_purchase_end, string.Empty, -999);
 				// Assumes ProductTable knows productId; the log tag is productType and takePrice
@@ -212,8 +210,8 @@ public class Wealth : Entity
 	/// </summary>
 	public static void BuyProduct(int productId, Manager4Game.TransactionInfo transaction, bool fromCRM, JSON.CallbackJSON callBack)
 	{
-		List<Dictionary<string, object>> list = new List<Dictionary<string, object>>();
-		list.Add(Util.CreateEntityReq("user", -1, new object[]
+		List<Dictionary<string, object>> reqEntities = new List<Dictionary<string, object>>();
+		reqEntities.Add(Util.CreateEntityReq("user", -1, new object[]
 		{
 			"id",
 			"wealth",
@@ -257,14 +255,12 @@ public class Wealth : Entity
 			},
 			{
 				"entities",
-				list
+				reqEntities
 			}
 		}, delegate(HttpManager.HttpStatus httpStatus, JSONObject data)
 		{
 			if (httpStatus == HttpManager.HttpStatus.Ok)
 			{
-				bool boolean = data.GetBoolean("success");
-				int @int = data.GetInt("status");
 				ProductData productData = ProductTable.GetProductData(productId);
 				SendLog.Send(SendLog.LogType.track_game_shop_purchase_end, string.Empty, -999);
 				SendLog.Send(SendLog.LogType.track_game_shop_item_get, string.Format("{0}_{1}", productData.productType.ToString(), productData.takePrice.ToString()), -999);
@@ -291,8 +287,8 @@ public class Wealth : Entity
 	/// </summary>
 	public static void InputCoupon(string couponId, JSON.CallbackJSON callBack)
 	{
-		List<Dictionary<string, object>> list = new List<Dictionary<string, object>>();
-		list.Add(Util.CreateEntityReq("user", -1, new object[]
+		List<Dictionary<string, object>> reqEntities = new List<Dictionary<string, object>>();
+		reqEntities.Add(Util.CreateEntityReq("user", -1, new object[]
 		{
 			"id",
 			"messages"
@@ -306,7 +302,7 @@ public class Wealth : Entity
 			},
 			{
 				"entities",
-				list
+				reqEntities
 			}
 		}, delegate(HttpManager.HttpStatus httpStatus, JSONObject data)
 		{
