@@ -101,7 +101,7 @@ public class MissionObject : ListObjectBase {
 		else 
 		{
 			// A goal of 0 gives a float infinity or NaN here instead of an exception.
-			progress.value = (float)myClear / (float)goal;
+			progress.value = (float)myClear / goal;
 			progress.gameObject.SetActive(true);
 			acceptButton.gameObject.SetActive(false);
 		}

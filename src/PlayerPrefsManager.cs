@@ -27,7 +27,7 @@ public class PlayerPrefsManager
 	public static bool IsUnzipUnitAsset {
 		get {
 			if (!isGetData) {
-				isUnzipUnitAsset = PlayerPrefs.GetInt("isUnzipUnitAsset", 0) == 1 ? true : false;
+				isUnzipUnitAsset = PlayerPrefs.GetInt("isUnzipUnitAsset", 0) == 1;
 			}
 			return isUnzipUnitAsset;
 		}
@@ -56,7 +56,7 @@ public class PlayerPrefsManager
 		showTimeForCRM = DateTime.ParseExact(PlayerPrefs.GetString("showTimeForCRM", "19700101120000"), "yyyyMMddHHmmss", System.Globalization.CultureInfo.InvariantCulture);
 		showTimeForAD = DateTime.ParseExact(PlayerPrefs.GetString("showTimeForAD", "19700101120000"), "yyyyMMddHHmmss", System.Globalization.CultureInfo.InvariantCulture);
 
-		isUnzipUnitAsset = PlayerPrefs.GetInt("isUnzipUnitAsset", 0) == 1 ? true : false;
+		isUnzipUnitAsset = PlayerPrefs.GetInt("isUnzipUnitAsset", 0) == 1;
 
 		for (int i=0; i<3; ++i)
 		{
@@ -75,10 +75,10 @@ public class PlayerPrefsManager
 			return DateTime.ParseExact(PlayerPrefs.GetString("showTimeForCRM", "19700101120000"), "yyyyMMddHHmmss", System.Globalization.CultureInfo.InvariantCulture);
 	}
 
-	public static void SetShowTimeForCRM(DateTime showTIme)
+	public static void SetShowTimeForCRM(DateTime showTime)
 	{
-		showTimeForCRM = showTIme;
-		PlayerPrefs.SetString("showTimeForCRM", showTIme.ToString("yyyyMMddHHmmss"));
+		showTimeForCRM = showTime;
+		PlayerPrefs.SetString("showTimeForCRM", showTime.ToString("yyyyMMddHHmmss"));
 	}
 
 	public static DateTime GetShowTimeForAD()
@@ -89,10 +89,10 @@ public class PlayerPrefsManager
 			return DateTime.ParseExact(PlayerPrefs.GetString("showTimeForAD", "19700101120000"), "yyyyMMddHHmmss", System.Globalization.CultureInfo.InvariantCulture);
 	}
 
-	public static void SetShowTimeForAD(DateTime showTIme)
+	public static void SetShowTimeForAD(DateTime showTime)
 	{
-		showTimeForAD = showTIme;
-		PlayerPrefs.SetString("showTimeForAD", showTIme.ToString("yyyyMMddHHmmss"));
+		showTimeForAD = showTime;
+		PlayerPrefs.SetString("showTimeForAD", showTime.ToString("yyyyMMddHHmmss"));
 	}
 
 	/// <summary>

@@ -21,7 +21,7 @@ public class ProductObject : ListObjectBase {
 		// Width and font size reset on every load, because pooled rows may have been sized for a
 		// market price before.
 		priceLabel.width = 60;
-		((UnityEngine.Component)priceTypeIcon).gameObject.SetActive(true);
+		priceTypeIcon.gameObject.SetActive(true);
 		switch(productData.priceType) {
 		case Wealth.WealthType.stone: {
 				pricePanelBg.spriteName = "frame_green";
@@ -44,7 +44,7 @@ public class ProductObject : ListObjectBase {
 				}
 			case Wealth.WealthType.market: {
 				pricePanelBg.spriteName = "frame_gray";
-				((UnityEngine.Component)priceTypeIcon).gameObject.SetActive(false);
+				priceTypeIcon.gameObject.SetActive(false);
 
 				// Shows the store's localized currency and price when the bundle is known,
 				// otherwise falls back to KRW and the table price.

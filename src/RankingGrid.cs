@@ -38,8 +38,6 @@ public class RankingGrid : ListGridBase {
 				scrollItem.transform.localScale = rankingItems.Count > lineCount ? Vector3.one : Vector3.zero;
 			}
 			
-			SpringPanel spring = mPanelTrans.GetComponent<SpringPanel>();
-			
 			setData(rankingItems, index);
 		}
 		else

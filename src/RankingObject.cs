@@ -47,19 +47,18 @@ public class RankingObject :  ListObjectBase {
 			
 			// The format swaps arguments, so the upper-cased label comes before the round number.
 			clearRound.text = string.Format("{1} {0}", rankingData.friendInfo.maximumClearRound, LangPack.Get("Player_ClearRound").ToUpper());
-			clearTime.text = string.Format("[1ee81e]{0}[-]", ConvertSecondToTime(rankingData.friendInfo.maximumClearTime));
+			clearTime.text = string.Format("[1ee81e]{0}[-]", ConvertMillisecondToTime(rankingData.friendInfo.maximumClearTime));
 		}
 	}
 
 	/// <summary>
-	/// Takes milliseconds despite the name; e.g. 3,723,000 gives "01 : 02 : 03". Hours are not
-	/// capped at 24.
+	/// E.g. 3,723,000 ms gives "01 : 02 : 03". Hours are not capped at 24.
 	/// </summary>
-	public string ConvertSecondToTime(long time) {
+	public string ConvertMillisecondToTime(long time) {
 		// The float division loses millisecond precision for very large values.
 		long second = Mathf.FloorToInt(time / 1000f);
-		int hour = Mathf.FloorToInt((float)(second / 60 / 60));
-		int minutes = Mathf.FloorToInt((float)((second - hour * 60 * 60) / 60));
+		int hour = Mathf.FloorToInt(second / 60 / 60);
+		int minutes = Mathf.FloorToInt((second - hour * 60 * 60) / 60);
 		int remainSec = (int)(second - hour * 60 * 60 - minutes * 60);
 
 		return string.Format("{0:d2} : {1:d2} : {2:d2}", hour, minutes, remainSec);

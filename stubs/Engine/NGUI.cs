@@ -37,8 +37,6 @@ public class UIPanel : MonoBehaviour
 	public Vector4 baseClipRegion = new Vector4(0, 0, 300, 300);
 }
 
-public class SpringPanel : MonoBehaviour { }
-
 public class UICamera : MonoBehaviour
 {
 	public static Camera currentCamera;
