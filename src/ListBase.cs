@@ -21,15 +21,9 @@ public class ListObjectBase : MonoBehaviour
 public class ListGridBase : MonoBehaviour
 {
 	public UIPanel mPanel;
-	protected Transform mPanelTrans;
 	public float cellHeight = 100f;
 
 	List<ListDataBase> m_items = new List<ListDataBase>();
-
-	void Awake()
-	{
-		mPanelTrans = mPanel.transform;
-	}
 
 	public void setData(List<ListDataBase> items, int first)
 	{
